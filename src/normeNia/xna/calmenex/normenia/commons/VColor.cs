@@ -1,0 +1,79 @@
+#region Using directives
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework;
+//-----
+using normeNia.xna.calmenex.normenia.elements.generics;
+#endregion
+
+namespace normeNia.xna.calmenex.normenia.Commons
+{
+    /// <summary>
+    /// VColor class
+    /// </summary>
+    public sealed class VColor : VDisposableComponent
+    {
+        // a color or color constant eg. Color.White
+        private Color _color;
+        public static int VALUE255 = 255;
+        public static int VALUE0 = 0;
+
+        /// <summary>
+        /// All channels default to 255, which is opaque white.
+        /// </summary>
+        private int _channelR = VColor.VALUE255, _channelG = VColor.VALUE255, _channelB = VColor.VALUE255, _channelAlpha = VColor.VALUE255;
+
+        public VColor()
+        {
+            this._channelB = this._channelG = this._channelR = VColor.VALUE255;
+            this._color = new Color(_channelR, _channelG, _channelB, _channelAlpha);
+        }
+
+        public VColor(int channelR, int channelG, int channelB)
+        {
+            this._channelR = channelR;
+            this._channelG = channelG;
+            this._channelB = channelB;
+            this._color = new Color(_channelR, _channelG, _channelB, _channelAlpha);
+        }
+
+        public VColor(int channelR, int channelG, int channelB, int channelAlpha)
+            : this(channelR, channelG, channelB)
+        {
+            // Only the alpha field changes after the chained constructor has built _color; the XNA
+            // colour keeps the default alpha of 255.
+            this._channelAlpha = channelAlpha;
+        }
+
+        public Color getColor() { return _color; }
+        public void modifyChannels(int channelR, int channelG, int channelB, int channelAlpha)
+        {
+            // Casting to byte wraps out-of-range values, so 256 becomes 0. The _channel fields are
+            // not updated here.
+            this._color.A = (byte)channelAlpha;
+            this._color.R = (byte)channelR;
+            this._color.G = (byte)channelG;
+            this._color.B = (byte)channelB;
+        }
+
+        public void setAlphaChannel(int alpha)
+        {
+            this._color.A = (byte)alpha;
+            // getAlphaChannel reads this field and not _color.A, so modifyChannels' alpha is never
+            // seen there.
+            this._channelAlpha = alpha;
+        }
+
+        public override void onDisposing()
+        {
+
+        }
+
+        public int getAlphaChannel()
+        {
+            return this._channelAlpha;
+        }
+
+
+    }
+
+}

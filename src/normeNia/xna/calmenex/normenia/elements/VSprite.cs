@@ -1,0 +1,9 @@
+namespace normeNia.xna.calmenex.normenia.elements
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    class VSprite
+    {
+    }
+}
