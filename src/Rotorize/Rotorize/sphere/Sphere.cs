@@ -3,16 +3,12 @@ using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using normeNia.rotorize.core;
 using normeNia.rotorize.block;
-using ROTORIZE.Rotorize.snake;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Audio;
 using normeNia.xna.calmenex.normenia.elements.framestrip;
 using normeNia.xna.calmenex.normenia.elements;
 using normeNia.xna.calmenex.normenia.commons.sound;
-using normeNia.xna.calmenex.normenia.commons.splinemanager;
-using ROTORIZE.Rotorize.matrix;
 using Rotorize.calmenex.rotorize.context;
 
 namespace ROTORIZE.Rotorize.sphere
@@ -183,7 +179,7 @@ namespace ROTORIZE.Rotorize.sphere
                         // guards the pad table lookup.
                         if (Gamer.SignedInGamers.Count > idxPadController)
                       GamePad.SetVibration(
-                        PadResources.playerPadsIndexes[idxPadController], 0.5f,0.5f);
+                        (PlayerIndex)PadResources.playerPadsIndexes[idxPadController], 0.5f,0.5f);
             // The origin is moved to the centre and the position shifted by half the native size,
             // so the sprite stays in place and shrinks around its middle. resetMe puts the origin
             // back on the left corner.
@@ -213,7 +209,7 @@ namespace ROTORIZE.Rotorize.sphere
                 // Stops the rumble that doFall started, then reports game over exactly once,
                 // because falling is cleared.
                 if (Gamer.SignedInGamers.Count > idxPadController )GamePad.SetVibration(
-                        PadResources.playerPadsIndexes[idxPadController],0,0);
+                        (PlayerIndex)PadResources.playerPadsIndexes[idxPadController],0,0);
 
                 falling = false;
                 gameOver = true;

@@ -6,14 +6,9 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using normeNia.xna.calmenex.normenia.commons.handlers;
 using normeNia.xna.calmenex.normenia.commons.helpers;
-using normeNia.xna.calmenex.normenia.commons.screen.buffer;
 using normeNia.xna.calmenex.normenia.elements;
 using normeNia.xna.calmenex.normenia.managers;
 //------------------
-using Rotorize.calmenex.rotorize.util;
-using Rotorize.calmenex.rotorize.generic.world;
-using Rotorize.calmenex.rotorize.generic.context;
-using Rotorize.calmenex.rotorize.generic.character;
 using Rotorize.calmenex.rotorize.context;
 using Rotorize.xna.calmenex.normenia.commons.helpers;
 #endregion

@@ -3,9 +3,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using normeNia.xna.calmenex.normenia.commons.handlers;
 using normeNia.xna.calmenex.normenia.elements;
-using normeNia.xna.calmenex.normenia.object2d;
-using normeNia.xna.calmenex.normenia.object2d.collision;
-using normeNia.xna.calmenex.normenia.object2d.geometry;
 using Rotorize.calmenex.rotorize.context;
 
 

@@ -4,8 +4,6 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Rotorize.Elements;
-using normeNia.xna.amped.Commons.Debug;
 using normeNia.xna.calmenex.normenia.elements;
 using normeNia.xna.calmenex.normenia.managers;
 using XnaInput;

@@ -4,7 +4,6 @@ using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Media;
 using normeNia.xna.calmenex.normenia.commons.handlers;
 using normeNia.xna.calmenex.normenia.managers;
 using normeNia.xna.calmenex.normenia.elements;

@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using normeNia.xna.amped.Commons.Debug;
 using normeNia.xna.calmenex.normenia.elements;
 using normeNia.xna.calmenex.normenia.managers;
 using XnaInput;
