@@ -162,6 +162,7 @@ namespace calmenex.rotorize.context
                                 PadResources.numPlayersInGame++;
                             
                             PadResources.playerPadsIndexes[i] = i;
+                            PadResources.totalSignedInGamer[i] = Gamer.SignedInGamers[(PlayerIndex)i];
                             gamersString[i].setStringValue(Gamer.SignedInGamers[(PlayerIndex)i].Gamertag);
                             pressA[i].loadTexture(Gamer.SignedInGamers[(PlayerIndex)i].GetProfile().GamerPicture);
                             pressA[i].getBoundingBox().setPosition(240 + ((i * 237) + (i * 2)), 403);

@@ -536,7 +536,7 @@ namespace Rotorize.calmenex.rotorize.context {
         public int getConnectedPad() {
             int ct = 0;
             for (int i = 0; i < selectedPlayer; ++i) {
-                if (GamePad.GetState(sphere[i].myPlayer.PlayerIndex).IsConnected) { ct++; }
+                if (!sphere[i].falling && !sphere[i].gameOver && GamePad.GetState(sphere[i].myPlayer.PlayerIndex).IsConnected) { ct++; }
             }
             return ct; 
         }
