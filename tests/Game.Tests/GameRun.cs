@@ -66,6 +66,11 @@ namespace Game.Tests
             return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
         }
 
+        public static void SetField(object owner, string name, object value)
+        {
+            owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(owner, value);
+        }
+
         public static string[] Then(string[] first, params string[] lines) { return first.Concat(lines).ToArray(); }
 
         public string[] Frames { get { return Output.Split('\n').Where(l => l.StartsWith("frame ")).ToArray(); } }

@@ -92,5 +92,133 @@ namespace Game.Tests
             Assert.Contains("\"02:00\"", first);
             Assert.Contains("content/matrix/panels/panel | gamerpicture Alice | \"0\" | \"20s\"", first);
         }
+    
+        private static Block block(MatrixScreenHandler m, int x, int y) { return m.getBlock(x, y); }
+
+        private static void clearPickups(MatrixScreenHandler m)
+        {
+            foreach (Block b in GameRun.Field<List<Block>>(m, "arrayBlock")) b.elementPoint = null;
+        }
+
+        [Fact]
+        public void MovesStayOnTheBoardAndReversedControlsSwapThem()
+        {
+            bool[] refused = null, allowed = null, plates = null;
+            Sphere sphere = null;
+            playMatch(GameRun.Then(ToMatch, "One DPadRight", "wait 5", "One DPadDown", "wait 5", "One LeftThumbstickLeft", "wait 100"), m =>
+            {
+                sphere = spheres(m)[0];
+                int[,] matrix = GameRun.Field<int[,]>(m, "matrix");
+                List<Block> blocks = GameRun.Field<List<Block>>(m, "arrayBlock");
+                refused = new bool[5];
+                refused[0] = sphere.shiftX(-1, 5, matrix, blocks);
+                refused[1] = sphere.shiftY(-1, 5, matrix, blocks);
+                sphere.setIndices(4, 4);
+                refused[2] = sphere.shiftX(1, 5, matrix, blocks) || sphere.shiftY(1, 5, matrix, blocks);
+                sphere.setIndices(0, 1);
+                block(m, 1, 1).visible = false;
+                refused[3] = sphere.shiftX(1, 5, matrix, blocks);
+                block(m, 1, 1).visible = true;
+                refused[4] = sphere.idxPosX != 0 || sphere.idxPosY != 1;
+                allowed = new bool[2];
+                sphere.setIndices(1, 2);
+                allowed[0] = sphere.shiftX(1, 5, matrix, blocks) && sphere.idxPosX == 2;
+                sphere.setIndices(2, 1);
+                allowed[1] = sphere.shiftY(1, 5, matrix, blocks) && sphere.idxPosY == 2;
+                sphere.setIndices(0, 0);
+                clearPickups(m);
+                sphere.reversePad = true;
+            }, m => { if (plates == null && sphere.positionPlateActive) plates = sphere.positionPlate.Select(p => p.isVisible()).ToArray(); });
+            Assert.Equal(new[] { true, false, true, false }, plates);
+            Assert.All(refused, Assert.False);
+            Assert.All(allowed, Assert.True);
+            Assert.Equal(1, sphere.idxPosX);
+            Assert.Equal(0, sphere.idxPosY);
+        }
+
+        [Fact]
+        public void TheRingsTurnAQuarterEachWayAndTheTurnEndsWithTheShownIcon()
+        {
+            int[][,] turned = new int[2][,];
+            playMatch(ToMatch, m =>
+            {
+                for (int icon = 0; icon < 2; icon++)
+                {
+                    int[,] matrix = new int[5, 5];
+                    for (int x = 0; x < 5; x++) for (int y = 0; y < 5; y++) matrix[x, y] = x * 5 + y;
+                    GameRun.SetField(m, "matrix", matrix);
+                    GameRun.SetField(m, "actualRotationIcon", icon);
+                    m.rotateMatrix(0, 5, 0);
+                    m.rotateMatrix(1, 3, 0);
+                    turned[icon] = matrix;
+                }
+            });
+            for (int x = 0; x < 5; x++)
+                for (int y = 0; y < 5; y++)
+                {
+                    Assert.Equal(x * 5 + y, turned[0][4 - y, x]);
+                    Assert.Equal(x * 5 + y, turned[1][y, 4 - x]);
+                }
+
+            foreach (int icon in new[] { 0, 1, 2, 3 })
+            {
+                int[,] before = null;
+                MatrixScreenHandler played = null;
+                float gear = 0;
+                GameRun run = playMatch(GameRun.Then(ToMatch, "One DPadRight", "wait 400"), m =>
+                {
+                    played = m;
+                    clearPickups(m);
+                    GameRun.SetField(m, "actualRotationIcon", icon);
+                    before = (int[,])GameRun.Field<int[,]>(m, "matrix").Clone();
+                }, m => gear = GameRun.Field<normeNia.xna.calmenex.normenia.elements.VTexturedSprite>(m, "gear").getBoundingBox().getRotation());
+                int[,] after = GameRun.Field<int[,]>(played, "matrix");
+                int sense = GameRun.Field<int>(played, "numRotation");
+                Assert.False(spheres(played)[0].hasMoved);
+                Assert.Equal(1, spheres(played)[0].idxPosX);
+                if (icon == 2) { Assert.Equal(0, sense); Assert.Equal(before, after); Assert.Equal(0, gear); continue; }
+                if (icon < 2) Assert.Equal(icon == 0 ? 1 : -1, sense);
+                Assert.Equal(1, Math.Abs(sense));
+                Assert.Equal(before[0, 0], sense > 0 ? after[4, 0] : after[0, 4]);
+                Assert.InRange(gear * sense, Math.PI / 2, Math.PI / 2 + 0.05);
+                Assert.Contains("play hydraulic_motor", run.Output);
+            }
+        }
+
+        [Fact]
+        public void PickupsApplyOnceWhereTheSphereStands()
+        {
+            List<string> seen = new List<string>();
+            Sphere sphere = null;
+            MatrixScreenHandler played = null;
+            GameRun run = playMatch(GameRun.Then(ToMatch, "wait 200"), m =>
+            {
+                played = m;
+                sphere = spheres(m)[0];
+                Vector2 origin = GameRun.Field<Vector2>(m, "origin");
+                sphere.setIndices(1, 0);
+                block(m, 1, 0).setPoint(1, 0, 0, origin, "fruit");
+                m.checkSpherePositionOnMatrix(sphere);
+                m.checkSpherePositionOnMatrix(sphere);
+                seen.Add(sphere.playerPoints.getStringValue() + " " + sphere.point.getStringValue() + " " + block(m, 1, 0).elementPoint.isVisible());
+                block(m, 1, 0).setPoint(Resources.reversePad, 0, 0, origin, "reversepad");
+                m.checkSpherePositionOnMatrix(sphere);
+                seen.Add(sphere.reversePad + " " + sphere.point.getStringValue() + " " + (sphere.padTexture.getTexture() == Resources.reversePad));
+                block(m, 1, 0).setPoint(Resources.normalPad, 0, 0, origin, "normalpad");
+                m.checkSpherePositionOnMatrix(sphere);
+                seen.Add(sphere.reversePad + " " + sphere.point.getStringValue() + " " + (sphere.padTexture.getTexture() == Resources.normalPad));
+                block(m, 1, 0).setPoint(Resources.bussola, 0, 0, origin, "rotate");
+                m.checkSpherePositionOnMatrix(sphere);
+                seen.Add(m.trapRotate.rotation + " " + m.trapRotate.goodVisual);
+                block(m, 1, 0).setPoint(Resources.bomb, 0, 0, origin, "bomb");
+                m.checkSpherePositionOnMatrix(sphere);
+                seen.Add(sphere.falling + " " + block(m, 1, 0).visible + " " + m.selectedPlayerInGame);
+            });
+            Assert.Equal(new[] { "100 100 False", "True reversed controls True", "False normal controls True", "True False", "True False 0" }, seen);
+            Assert.Equal(1, run.Output.Split('\n').Count(l => l == "play point"));
+            Assert.Contains("play rotate", run.Output);
+            Assert.True(played.getGPUBuffer().getBackTexture().getBoundingBox().getRotation() > 0);
+            Assert.True(sphere.gameOver);
+        }
     }
 }
