@@ -220,5 +220,106 @@ namespace Game.Tests
             Assert.True(played.getGPUBuffer().getBackTexture().getBoundingBox().getRotation() > 0);
             Assert.True(sphere.gameOver);
         }
+    
+        private static string result(GameRun run, int nth = 0)
+        {
+            return run.Frames.Where(f => f.Contains("resultPanel")).Select(f => f.Substring(f.IndexOf("resultPanel") + 14)).Distinct().ElementAt(nth);
+        }
+
+        [Fact]
+        public void AnUnmovedSphereHurriesFallsAndTheMatchIsOver()
+        {
+            List<string> reds = new List<string>();
+            bool fell = false;
+            GameRun run = playMatch(GameRun.Then(ToMatch, "wait 1500"), null, m =>
+            {
+                Sphere sphere = spheres(m)[0];
+                if (sphere.countdownActive && sphere.timeToMove.getColor().getColor().G == 0) reds.Add(sphere.timeToMove.getStringValue());
+                fell |= sphere.falling && sphere.sphere.getBoundingBox().getScale().X < 0.5f;
+            });
+            Assert.Equal(new[] { "4s", "3s", "2s", "1s", "0s" }, reds.Distinct());
+            Assert.Contains(run.Frames, f => f.EndsWith("\"5s\" | \"HURRY UP\""));
+            Assert.True(fell);
+            Assert.StartsWith("\"Game Over\"", result(run));
+        }
+
+        [Fact]
+        public void TheClockRunsWhilePlayersAreInAndTimeRunsOut()
+        {
+            string[] lines = { "signin One Alice", "signin Two Bob", "wait 600", "One Start", "wait 10", "One A", "wait 60", "One A", "wait 60",
+                "One A", "Two A", "wait 3", "One Start", "wait 8000" };
+            bool aliceFell = false;
+            GameRun run = playMatch(lines, null, m =>
+            {
+                spheres(m)[1].secondsElapsed = 20;
+                aliceFell |= spheres(m)[0].gameOver;
+            });
+            Assert.True(aliceFell);
+            Assert.Contains(run.Frames, f => f.Contains("\"00:30\""));
+            Assert.Equal(1, run.Output.Split('\n').Count(l => l == "play siren"));
+            Assert.StartsWith("\"Time is up\"", result(run));
+        }
+
+        [Fact]
+        public void TheCentreWinsAndASignOutAbandonsTheMatch()
+        {
+            GameRun run = playMatch(GameRun.Then(ToMatch, "One DPadRight", "wait 120"), m =>
+            {
+                clearPickups(m);
+                Sphere sphere = spheres(m)[0];
+                sphere.setIndices(1, 2);
+                sphere.setPosition(block(m, 1, 2).nativeX, block(m, 1, 2).nativeY);
+            });
+            Assert.StartsWith("\"W I N N E R :      Alice\"", result(run));
+
+            run = GameRun.Play(GameRun.Then(ToMatch, "signout One", "wait 60", "One Start", "wait 60"));
+            Assert.StartsWith("\"Finished game. A challenger has abandoned the game.\"", result(run));
+            Assert.Contains("play power_down", run.Output);
+            Assert.Contains("\"PLAY\" | \"INSTRUCTIONS\"", run.LastFrame);
+        }
+
+        [Fact]
+        public void BackPausesTheMatchAndAnUnpluggedControllerWaitsForStart()
+        {
+            List<string> clock = new List<string>();
+            bool paused = false;
+            GameRun run = playMatch(GameRun.Then(ToMatch, "One Back", "wait 200", "One A", "wait 70", "One Back", "wait 2", "One B", "wait 60"), null, m =>
+            {
+                bool now = GameRun.Field<normeNia.xna.calmenex.normenia.elements.VTexturedSprite>(m, "pausePanel").isVisible();
+                if (now != paused) clock.Add(GameRun.Field<normeNia.xna.calmenex.normenia.elements.VStringElement>(m, "strTime").getStringValue());
+                paused = now;
+            });
+            Assert.Contains(run.Frames, f => f.Contains("content/backgrounds/pause"));
+            Assert.Equal(clock[0], clock[1]);
+            Assert.Contains("\"PLAY\" | \"INSTRUCTIONS\"", run.LastFrame);
+
+            Sphere sphere = null;
+            run = playMatch(GameRun.Then(ToMatch, "unplug One", "wait 5", "One DPadRight", "wait 5", "Two Start", "wait 5", "Two DPadRight", "wait 70"), m => sphere = spheres(m)[0]);
+            string[] frames = run.Frames;
+            int shown = Array.FindIndex(frames, f => f.Contains("reconnectcontroller"));
+            Assert.True(shown > 0);
+            Assert.DoesNotContain("reconnectcontroller", run.LastFrame);
+            Assert.Equal(PlayerIndex.Two, PadResources.controllerPadIdx);
+            Assert.Equal(1, sphere.idxPosX);
+        }
+
+        [Fact]
+        public void TheResultCountsTrialGamesDownAndOffersToBuy()
+        {
+            GameRun run = GameRun.Play(GameRun.Then(ToMatch, "wait 1500", "One Start", "wait 1600", "One Start", "wait 1600", "One Start", "wait 30", "One Y", "wait 5", "One B", "wait 60"));
+            string[] trial = run.Frames.Where(f => f.Contains("you still have")).Select(f => f.Substring(f.IndexOf("resultPanel") + 14)).Distinct().ToArray();
+            Assert.Equal(4, trial.Length);
+            for (int n = 2; n > 0; n--)
+                Assert.Equal("\"Game Over\" | content/backgrounds/buy | \"You are playing in trial mode, you still have " + n + " games\"", trial[2 - n]);
+            Assert.Equal("\"Game Over\" | content/backgrounds/buy | content/backgrounds/trial | \"You are playing in trial mode, you still have 0 games\"", trial[2]);
+            Assert.EndsWith("0 games\" | \"To buy a game, you must be a valid live account.\"", trial[3]);
+            Assert.DoesNotContain("guide: marketplace", run.Output);
+            Assert.Contains("\"PLAY\" | \"INSTRUCTIONS\"", run.LastFrame);
+            Assert.Equal(3, run.Output.Split('\n').Count(l => l == "play air_release"));
+
+            run = GameRun.Play(GameRun.Then(ToMatch, "wait 1500", "One Start", "wait 60"), screen => Microsoft.Xna.Framework.GamerServices.Guide.SimulateTrialMode = false);
+            Assert.Equal("\"Game Over\"", result(run));
+            Assert.Contains("base01", run.LastFrame);
+        }
     }
 }
