@@ -186,6 +186,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AStopTurnWaitsForThePlayersStillInPlay()
+        {
+            string[] lines = { "signin One Alice", "signin Two Bob", "wait 600", "One Start", "wait 10", "One A", "wait 60", "One A", "wait 60",
+                "One A", "Two A", "wait 3", "One Start", "wait 60", "Two DPadRight", "wait 120" };
+            MatrixScreenHandler played = null;
+            playMatch(lines, m =>
+            {
+                played = m;
+                clearPickups(m);
+                spheres(m)[0].gameOver = true;
+                m.selectedPlayerInGame--;
+                GameRun.SetField(m, "actualRotationIcon", 2);
+            });
+            Assert.Equal(1, spheres(played)[1].idxPosX);
+            Assert.False(spheres(played)[1].hasMoved);
+            Assert.Equal(0, GameRun.Field<int>(played, "numRotation"));
+        }
+
+        [Fact]
         public void PickupsApplyOnceWhereTheSphereStands()
         {
             List<string> seen = new List<string>();

@@ -872,7 +872,7 @@ namespace Rotorize.calmenex.rotorize.context {
         /// random and rewrites the icon, because rotateMatrix reads only values 0 and 1.
         /// </summary>
         public void dediceRotation() {
-            for( int i = 0; i < selectedPlayerInGame; ++i)
+            for( int i = 0; i < selectedPlayer; ++i)
                 if(!sphere[i].gameOver) sphere[i].hasMoved = false;
             switch (actualRotationIcon) {
                 case 0:
