@@ -266,13 +266,19 @@ namespace Game.Tests
         public void TheClockRunsWhilePlayersAreInAndTimeRunsOut()
         {
             string[] lines = { "signin One Alice", "signin Two Bob", "wait 600", "One Start", "wait 10", "One A", "wait 60", "One A", "wait 60",
-                "One A", "Two A", "wait 3", "One Start", "wait 8000" };
-            bool aliceFell = false;
+                "One A", "Two A", "wait 3", "One Start", "wait 100", "unplug Two", "wait 200", "plug Two", "wait 8000" };
+            bool aliceFell = false, twoIn = true;
+            List<string> clock = new List<string>();
             GameRun run = playMatch(lines, null, m =>
             {
                 spheres(m)[1].secondsElapsed = 20;
                 aliceFell |= spheres(m)[0].gameOver;
+                bool connected = Microsoft.Xna.Framework.Input.GamePad.GetState(PlayerIndex.Two).IsConnected;
+                if (connected != twoIn) clock.Add(GameRun.Field<normeNia.xna.calmenex.normenia.elements.VStringElement>(m, "strTime").getStringValue());
+                twoIn = connected;
             });
+            Assert.Equal(2, clock.Count);
+            Assert.Equal(clock[0], clock[1]);
             Assert.True(aliceFell);
             Assert.Contains(run.Frames, f => f.Contains("\"00:30\""));
             Assert.Equal(1, run.Output.Split('\n').Count(l => l == "play siren"));
