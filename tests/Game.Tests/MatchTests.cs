@@ -257,7 +257,7 @@ namespace Game.Tests
                 fell |= sphere.falling && sphere.sphere.getBoundingBox().getScale().X < 0.5f;
             });
             Assert.Equal(new[] { "4s", "3s", "2s", "1s", "0s" }, reds.Distinct());
-            Assert.Contains(run.Frames, f => f.EndsWith("\"5s\" | \"HURRY UP\""));
+            Assert.Contains(run.Frames, f => f.Contains("\"0\" | \"5s\" | ") && f.EndsWith("\"HURRY UP\""));
             Assert.True(fell);
             Assert.StartsWith("\"Game Over\"", result(run));
         }
