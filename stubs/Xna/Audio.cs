@@ -5,7 +5,7 @@ using System;
 
 namespace Microsoft.Xna.Framework.Audio
 {
-    public enum AudioStopOptions { AsAuthored, Immediate }
+    public enum AudioStopOptions { Immediate }
 
     public class AudioEngine
     {

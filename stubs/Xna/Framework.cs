@@ -51,8 +51,7 @@ namespace Microsoft.Xna.Framework
     public class GameTime
     {
         public TimeSpan ElapsedGameTime { get; private set; }
-        public TimeSpan TotalGameTime { get; private set; }
-        public GameTime(TimeSpan total, TimeSpan elapsed) { TotalGameTime = total; ElapsedGameTime = elapsed; }
+        public GameTime(TimeSpan elapsed) { ElapsedGameTime = elapsed; }
     }
 
     public class GameServiceContainer : IServiceProvider
@@ -92,11 +91,9 @@ namespace Microsoft.Xna.Framework
             InputLines.Start(Console.In);
             if (GraphicsDevice == null) graphicsManager.ApplyChanges();
             Initialize();
-            TimeSpan total = TimeSpan.Zero;
             for (int frame = 1; !_exit && InputLines.NextFrame(); frame++)
             {
-                total += FrameTime;
-                GameTime gameTime = new GameTime(total, FrameTime);
+                GameTime gameTime = new GameTime(FrameTime);
                 Update(gameTime);
                 if (_exit) break;
                 Draw(gameTime);

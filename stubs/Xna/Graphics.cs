@@ -9,10 +9,10 @@ using System.Text.RegularExpressions;
 
 namespace Microsoft.Xna.Framework.Graphics
 {
-    public enum SpriteBlendMode { None, AlphaBlend, Additive }
-    public enum SpriteSortMode { Deferred, Immediate, Texture, BackToFront, FrontToBack }
-    public enum SaveStateMode { None, SaveState }
-    public enum SpriteEffects { None, FlipHorizontally, FlipVertically }
+    public enum SpriteBlendMode { None, AlphaBlend }
+    public enum SpriteSortMode { Deferred }
+    public enum SaveStateMode { None }
+    public enum SpriteEffects { None }
     public enum TextureUsage { None }
     public enum SurfaceFormat { Color }
     public enum MultiSampleType { None, FourSamples }
@@ -95,7 +95,6 @@ namespace Microsoft.Xna.Framework.Graphics
         internal List<string> Items = new List<string>();
         public int Width { get; private set; }
         public int Height { get; private set; }
-        public SurfaceFormat Format { get { return SurfaceFormat.Color; } }
 
         public Texture2D(GraphicsDevice device, int width, int height) { Width = width; Height = height; }
         public Texture2D(GraphicsDevice device, int width, int height, int levels, TextureUsage usage, SurfaceFormat format) : this(device, width, height) { }

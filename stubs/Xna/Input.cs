@@ -33,7 +33,7 @@ namespace Microsoft.Xna.Framework.Input
 
     public struct GamePadThumbSticks
     {
-        public Vector2 Left, Right;
+        public Vector2 Left;
     }
 
     public struct GamePadState
