@@ -56,7 +56,7 @@ namespace Microsoft.Xna.Framework.Graphics
             Viewport = viewport;
         }
 
-        internal List<string> Current { get { return _target == null ? _screen : _target.Items; } }
+        private List<string> Current { get { return _target == null ? _screen : _target.Items; } }
 
         public void Clear(Color color) { Current.Clear(); }
 

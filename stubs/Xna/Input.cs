@@ -149,38 +149,34 @@ namespace Microsoft.Xna.Framework.Input
                 _idleFrames--;
                 return true;
             }
-            if (words.Length == 2 && name(words[0], out pad) && name(words[1], out button))
+            if (words.Length == 2 && padName(words[0], out pad) && name(words[1], out button))
             {
                 Held[(int)pad] = button;
                 return true;
             }
-            if (words.Length == 2 && (words[0] == "plug" || words[0] == "unplug") && name(words[1], out pad))
+            if (words.Length == 2 && (words[0] == "plug" || words[0] == "unplug") && padName(words[1], out pad))
                 Connected[(int)pad] = words[0] == "plug";
-            else if (words.Length == 3 && words[0] == "signin" && name(words[1], out pad))
-            {
+            else if (words.Length == 3 && words[0] == "signin" && padName(words[1], out pad))
                 SignedInGamer.SignIn(pad, words[2]);
-            }
-            else if (words.Length == 2 && words[0] == "signout" && name(words[1], out pad))
-            {
+            else if (words.Length == 2 && words[0] == "signout" && padName(words[1], out pad))
                 SignedInGamer.SignOut(pad);
-            }
             else
-                unknown(words);
+                Console.Error.WriteLine("unknown input line: " + string.Join(" ", words));
             return false;
         }
 
-        // Reads a PlayerIndex or Buttons name; the first line that names a pad connects it.
-        private static bool name<T>(string word, out T value) where T : struct
+        // Reads a pad's name; the first line that names a pad connects it.
+        private static bool padName(string word, out PlayerIndex pad)
         {
-            if (!Enum.TryParse(word, out value) || char.IsDigit(word[0]) || !Enum.IsDefined(typeof(T), value)) return false;
-            if (value is PlayerIndex && !_named[Convert.ToInt32(value)])
-                _named[Convert.ToInt32(value)] = Connected[Convert.ToInt32(value)] = true;
+            if (!name(word, out pad)) return false;
+            if (!_named[(int)pad]) _named[(int)pad] = Connected[(int)pad] = true;
             return true;
         }
 
-        private static void unknown(string[] words)
+        // Reads a PlayerIndex or Buttons name (not a number).
+        private static bool name<T>(string word, out T value) where T : struct
         {
-            Console.Error.WriteLine("unknown input line: " + string.Join(" ", words));
+            return Enum.TryParse(word, out value) && !char.IsDigit(word[0]) && Enum.IsDefined(typeof(T), value);
         }
     }
 }

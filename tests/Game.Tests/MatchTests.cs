@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Xna.Framework;
 using normeNia.rotorize.block;
+using normeNia.xna.calmenex.normenia.elements;
 using normeNia.xna.calmenex.normenia.managers;
 using ROTORIZE.Rotorize.sphere;
 using Rotorize.calmenex.rotorize.context;
@@ -171,7 +172,7 @@ namespace Game.Tests
                     clearPickups(m);
                     GameRun.SetField(m, "actualRotationIcon", icon);
                     before = (int[,])GameRun.Field<int[,]>(m, "matrix").Clone();
-                }, m => gear = GameRun.Field<normeNia.xna.calmenex.normenia.elements.VTexturedSprite>(m, "gear").getBoundingBox().getRotation());
+                }, m => gear = GameRun.Field<VTexturedSprite>(m, "gear").getBoundingBox().getRotation());
                 int[,] after = GameRun.Field<int[,]>(played, "matrix");
                 int sense = GameRun.Field<int>(played, "numRotation");
                 Assert.False(spheres(played)[0].hasMoved);
@@ -240,9 +241,11 @@ namespace Game.Tests
             Assert.True(sphere.gameOver);
         }
     
-        private static string result(GameRun run, int nth = 0)
+        // The first result screen's items after its panel.
+        private static string result(GameRun run)
         {
-            return run.Frames.Where(f => f.Contains("resultPanel")).Select(f => f.Substring(f.IndexOf("resultPanel") + 14)).Distinct().ElementAt(nth);
+            string frame = run.Frames.First(f => f.Contains("resultPanel"));
+            return frame.Substring(frame.IndexOf("resultPanel") + 14);
         }
 
         [Fact]
@@ -274,7 +277,7 @@ namespace Game.Tests
                 spheres(m)[1].secondsElapsed = 20;
                 aliceFell |= spheres(m)[0].gameOver;
                 bool connected = Microsoft.Xna.Framework.Input.GamePad.GetState(PlayerIndex.Two).IsConnected;
-                if (connected != twoIn) clock.Add(GameRun.Field<normeNia.xna.calmenex.normenia.elements.VStringElement>(m, "strTime").getStringValue());
+                if (connected != twoIn) clock.Add(GameRun.Field<VStringElement>(m, "strTime").getStringValue());
                 twoIn = connected;
             });
             Assert.Equal(2, clock.Count);
@@ -310,8 +313,8 @@ namespace Game.Tests
             bool paused = false;
             GameRun run = playMatch(GameRun.Then(ToMatch, "One Back", "wait 200", "One A", "wait 70", "One Back", "wait 2", "One B", "wait 60"), null, m =>
             {
-                bool now = GameRun.Field<normeNia.xna.calmenex.normenia.elements.VTexturedSprite>(m, "pausePanel").isVisible();
-                if (now != paused) clock.Add(GameRun.Field<normeNia.xna.calmenex.normenia.elements.VStringElement>(m, "strTime").getStringValue());
+                bool now = GameRun.Field<VTexturedSprite>(m, "pausePanel").isVisible();
+                if (now != paused) clock.Add(GameRun.Field<VStringElement>(m, "strTime").getStringValue());
                 paused = now;
             });
             Assert.Contains(run.Frames, f => f.Contains("content/backgrounds/pause"));
