@@ -10,7 +10,7 @@ using System.Text.RegularExpressions;
 namespace Microsoft.Xna.Framework.Graphics
 {
     public enum SpriteBlendMode { None, AlphaBlend }
-    public enum SpriteSortMode { Deferred }
+    public enum SpriteSortMode { Immediate }
     public enum SaveStateMode { None }
     public enum SpriteEffects { None }
     public enum TextureUsage { None }

@@ -131,9 +131,11 @@ namespace ROTORIZE.Rotorize.sphere
              countdownActive = true;
              falling = false;
              scale = 1.0f;
-             // doFall and animateFalling shrink the sprite. Its scale and alpha go back to full
-             // here.
+             // doFall and animateFalling shrink the sprite and its eyes. Their scale and alpha go
+             // back to full here, and doFall's hidden position marker is shown again.
              sphere.getBoundingBox().setScale(1.0f, 1.0f); ;
+             eyes.getBoundingBox().setScale(1.0f, 1.0f);
+             position.getColor().setAlphaChannel(255);
              gameOver = false;
              point.setStringValue("0");
              alphaPositionPlate = 0;
@@ -679,6 +681,7 @@ namespace ROTORIZE.Rotorize.sphere
             position.Dispose();
             playerPoints.Dispose(); ;
             timeToMove.Dispose();
+            point.Dispose();
             for (int i = 0; i < positionPlate.Length; i++)
                 positionPlate[i].Dispose();
             eyes.Dispose();

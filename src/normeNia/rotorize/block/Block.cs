@@ -42,9 +42,9 @@ namespace normeNia.rotorize.block
             block = new VTexturedSprite(context, "block");
             if (visible)
             {
-                // idxGrBlock counts from 1, so 3 loads plate[2]; negative values load the empty
-                // block.
-                if (idxGrBlock >= 0)   
+                // idxGrBlock counts from 1, so 3 loads plate[2]; 0 and negative values load the
+                // empty block.
+                if (idxGrBlock > 0)   
                     block.loadTexture(Rotorize.calmenex.rotorize.context.Resources.plate[idxGrBlock-1]);
                 else
                     block.loadTexture(Rotorize.calmenex.rotorize.context.Resources.emptyBlock);                    
@@ -97,6 +97,7 @@ namespace normeNia.rotorize.block
         public void Dispose()
         {
             block.Dispose();
+            if (elementPoint != null) elementPoint.Dispose();
         }
 
         #endregion

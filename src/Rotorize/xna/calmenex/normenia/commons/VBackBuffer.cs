@@ -41,9 +41,9 @@ namespace Rotorize.xna.calmenex.normenia.commons {
 		}
 
 		public void resetBackBuffer() {
-			// Unbinding slot 0 resolves the target. GetTexture is read only after this, so the two
-			// steps must stay in this order.
-			_gameManager.GraphicsDevice.SetRenderTarget(0, null);
+			// Putting back the target that activeDoubleBuffer found bound resolves this one.
+			// GetTexture is read only after this, so the two steps must stay in this order.
+			_gameManager.GraphicsDevice.SetRenderTarget(0, _nativeTarget);
 			_backTexture = _shaderRenderTarget.GetTexture();
 			_textureSprite.loadTexture(_backTexture);
 		}

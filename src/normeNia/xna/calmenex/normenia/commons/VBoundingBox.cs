@@ -31,16 +31,14 @@ namespace normeNia.xna.calmenex.normenia.Commons
         public VBoundingBox(Vector2 position, Vector2 dimension)
         {
             _position = position;
-            // The scaled size is left at zero until setScale or setNativeDimension triggers the
-            // recalculation.
             _nativeDimension = dimension;
+            calculateScaledDimension();
         }
 
         public VBoundingBox(Vector2 position, Vector2 dimension, Vector2 scale) : this (position,dimension) 
         {
-            // Assigned without recalculating the scaled size, so getScaledDimension stays zero
-            // after this constructor.
             _scale = scale;   
+            calculateScaledDimension();
         }
 
         public VBoundingBox(Vector2 position, Vector2 dimension, Vector2 scale, float rotation) : this (position, dimension,scale)

@@ -39,27 +39,31 @@ namespace normeNia.xna.calmenex.normenia.Commons
         public VColor(int channelR, int channelG, int channelB, int channelAlpha)
             : this(channelR, channelG, channelB)
         {
-            // Only the alpha field changes after the chained constructor has built _color; the XNA
-            // colour keeps the default alpha of 255.
+            // The chained constructor built _color with the default alpha of 255, so the
+            // requested alpha is set on both.
             this._channelAlpha = channelAlpha;
+            this._color.A = (byte)channelAlpha;
         }
 
         public Color getColor() { return _color; }
         public void modifyChannels(int channelR, int channelG, int channelB, int channelAlpha)
         {
-            // Casting to byte wraps out-of-range values, so 256 becomes 0. The _channel fields are
-            // not updated here.
+            // Casting to byte wraps out-of-range values, so 256 becomes 0. The _channel fields keep
+            // the values given.
             this._color.A = (byte)channelAlpha;
             this._color.R = (byte)channelR;
             this._color.G = (byte)channelG;
             this._color.B = (byte)channelB;
+            this._channelR = channelR;
+            this._channelG = channelG;
+            this._channelB = channelB;
+            this._channelAlpha = channelAlpha;
         }
 
         public void setAlphaChannel(int alpha)
         {
             this._color.A = (byte)alpha;
-            // getAlphaChannel reads this field and not _color.A, so modifyChannels' alpha is never
-            // seen there.
+            // getAlphaChannel reads this field and not _color.A.
             this._channelAlpha = alpha;
         }
 

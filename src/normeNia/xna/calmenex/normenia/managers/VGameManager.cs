@@ -166,6 +166,7 @@ namespace normeNia.xna.calmenex.normenia.managers {
 		#region IDisposable Members
 
 		void IDisposable.Dispose() {
+			base.Dispose();
 		}
 
 		#endregion

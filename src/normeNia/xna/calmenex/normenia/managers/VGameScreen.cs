@@ -82,7 +82,9 @@ namespace normeNia.xna.calmenex.normenia.managers
                     // runs on a context that is only half initialized.
                     _inLoadingContext = true;
                     // Activation always re-initializes the context, so its state does not carry
-                    // over between visits.
+                    // over between visits. The active context asked for again is unshown first,
+                    // so it is not unshown below once it is set up.
+                    if (contextToDelete == screenContext) { contextToDelete.onContextUnShow(); contextToDelete = null; }
                     screenContext.onInitializeContext();
                     screenContext.onContextShow();
                     screenContext.onInputPrepare(_gameInput);
@@ -103,7 +105,7 @@ namespace normeNia.xna.calmenex.normenia.managers
         /// <summary>
         /// With loading set, the current screen's fade-out transition handles the switch if it has
         /// one. Otherwise the screen is unshown and the loading screen is activated, if one has
-        /// been set.
+        /// been set, or else the target itself.
         /// </summary>
         public void setActiveContext(String contextName, bool loading)
         {
@@ -139,6 +141,7 @@ namespace normeNia.xna.calmenex.normenia.managers
                             _inLoadingContext = false;
 
                         }
+                        else setActiveContext(contextName);
                     }
                 }
             }

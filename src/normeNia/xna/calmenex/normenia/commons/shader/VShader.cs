@@ -59,8 +59,8 @@ namespace normeNia.xna.calmenex.normenia.commons.shader
             this._nativeShaderTexture = this._shaderRenderTarget.GetTexture();
 
             // SpriteBlendMode.None copies the pixels without blending, so the shader output
-            // replaces what is behind it.
-            this._gameManager.getSpriteBatchReference().Begin(SpriteBlendMode.None, SpriteSortMode.Deferred, SaveStateMode.None);
+            // replaces what is behind it. Immediate sends each sprite at its Draw, inside the pass.
+            this._gameManager.getSpriteBatchReference().Begin(SpriteBlendMode.None, SpriteSortMode.Immediate, SaveStateMode.None);
            
             // Dai lo shader in pasto
             this._pixelShader.Begin();

@@ -167,14 +167,11 @@ namespace normeNia.xna.calmenex.normenia.elements.framestrip {
         /// Libera os recursos.
         /// </summary>
         public override void Dispose() {
-            // The current frame is also an element of _frames, so it gets disposed a second time
-            // in the loop below; strips filled by sharedFramesWith dispose textures that the other
-            // strip still holds.
-            if (_currentFrame != null)
-                _currentFrame.Dispose();
-            foreach (Texture2D t in _frames) {
-                t.Dispose();
-            }
+            // The frames belong to the content loader, which caches them for later loads, or to the
+            // strip they were shared from, so the strip only lets go of them here.
+            _currentFrame = null;
+            if (_frames != null)
+                _frames.Clear();
         }
         //-------------------------------------------------------------------
     }

@@ -33,13 +33,13 @@ namespace normeNia.xna.calmenex.normenia.elements.framestrip
         }
  
         /// <summary>
-        /// The index goes up to _frameNumber inclusive before wrapping to 0, so nFrame=4 cycles
-        /// through five positions, 0 to 4.
+        /// The index goes up to _frameNumber - 1 before wrapping to 0, so nFrame=4 cycles through
+        /// four positions, 0 to 3.
         /// </summary>
         public override void nextFrame()
         {
         	if(_isStopped) { return;}
-        	if(_frameIndex == _frameNumber)
+        	if(_frameIndex == _frameNumber - 1)
         	{
         		_frameIndex = 0;
         	}
@@ -51,14 +51,14 @@ namespace normeNia.xna.calmenex.normenia.elements.framestrip
     	}
    
         /// <summary>
-        /// Stepping back from 0 wraps to _frameNumber, the same upper bound nextFrame uses.
+        /// Stepping back from 0 wraps to _frameNumber - 1, the last frame nextFrame reaches.
         /// </summary>
         public override void previousFrame()
         {
         	if(_isStopped) { return;}
         	if(_frameIndex == 0)
         	{
-        		_frameIndex = _frameNumber;
+        		_frameIndex = _frameNumber - 1;
         	}
         	else
         	{
