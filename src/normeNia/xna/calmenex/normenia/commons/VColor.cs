@@ -48,15 +48,12 @@ namespace normeNia.xna.calmenex.normenia.Commons
         public Color getColor() { return _color; }
         public void modifyChannels(int channelR, int channelG, int channelB, int channelAlpha)
         {
-            // Casting to byte wraps out-of-range values, so 256 becomes 0. The _channel fields keep
-            // the values given.
+            // Casting to byte wraps out-of-range values, so 256 becomes 0. Only the alpha field is
+            // kept too, for getAlphaChannel; the colour fields are not updated here.
             this._color.A = (byte)channelAlpha;
             this._color.R = (byte)channelR;
             this._color.G = (byte)channelG;
             this._color.B = (byte)channelB;
-            this._channelR = channelR;
-            this._channelG = channelG;
-            this._channelB = channelB;
             this._channelAlpha = channelAlpha;
         }
 
