@@ -259,7 +259,7 @@ namespace Rotorize.calmenex.rotorize.context {
         }
         public VTexturedSprite createSprite(Texture2D name) {
             VTexturedSprite s = new VTexturedSprite(this, "name");
-            s.loadTexture((Texture2D)name);
+            s.loadTexture(name);
             return s;
         }
 
@@ -373,26 +373,26 @@ namespace Rotorize.calmenex.rotorize.context {
             if (inRange(rnd, 1, 4))
                 b.setPoint(rnd, startPosX, startPosY, origin, "fruit");
             if (inRange(rnd, 17, 18)) {
-                b.setPoint((Texture2D) Resources.reversePad, startPosX, startPosY, origin, "reversepad");
+                b.setPoint(Resources.reversePad, startPosX, startPosY, origin, "reversepad");
                 b.elementPoint.getBoundingBox().setOriginTo(origin.X - startPosX - 7, origin.Y - startPosY - 7);
             } else if (inRange(rnd, 15, 16)) {
-                b.setPoint((Texture2D)Resources.normalPad, startPosX, startPosY, origin, "normalpad");
+                b.setPoint(Resources.normalPad, startPosX, startPosY, origin, "normalpad");
                 b.elementPoint.getBoundingBox().setOriginTo(origin.X - startPosX - 7, origin.Y - startPosY - 7);
             }else {
                 if (inRange(rnd, 14, 20))
-                    b.setPoint((Texture2D) Resources.bomb, startPosX, startPosY, origin, "bomb");
+                    b.setPoint(Resources.bomb, startPosX, startPosY, origin, "bomb");
                 if (inRange(rnd, 10, 11))
-                    b.setPoint((Texture2D)Resources.bussola, startPosX, startPosY, origin, "rotate");
+                    b.setPoint(Resources.bussola, startPosX, startPosY, origin, "rotate");
             }
         }
         public Block getBlock(int i, int j) {
             return arrayBlock[matrix[i, j]];
         } 
         private void createLcd() {
-            VTexturedSprite wire1 = createSprite((Texture2D)Resources.wire);
-            VTexturedSprite wire2 = createSprite((Texture2D)Resources.wire);
-            VTexturedSprite display1 = createSprite((Texture2D)Resources.lcd);
-            VTexturedSprite display2 = createSprite((Texture2D)Resources.lcd);
+            VTexturedSprite wire1 = createSprite(Resources.wire);
+            VTexturedSprite wire2 = createSprite(Resources.wire);
+            VTexturedSprite display1 = createSprite(Resources.lcd);
+            VTexturedSprite display2 = createSprite(Resources.lcd);
             wire1.getBoundingBox().setOriginToCenter();
             display1.getBoundingBox().setOriginToCenter();
             display2.getBoundingBox().setOriginToCenter();
@@ -483,7 +483,7 @@ namespace Rotorize.calmenex.rotorize.context {
             // While the system guide is open, vibration is stopped and the match does not advance.
             if (Guide.IsVisible){
                 for (int i = 0; i < selectedPlayer; ++i) {
-                    GamePad.SetVibration((PlayerIndex)sphere[i].myPlayer.PlayerIndex, 0, 0);
+                    GamePad.SetVibration(sphere[i].myPlayer.PlayerIndex, 0, 0);
                 }
                 return;
             }     
@@ -774,7 +774,7 @@ namespace Rotorize.calmenex.rotorize.context {
         /// </summary>
         public void loadProxRotation() { 
             for (int i = 0; i < selectedPlayerInGame; ++i)
-                sphere[i].eyes.loadTexture((Texture2D)Resources.eye[0]);
+                sphere[i].eyes.loadTexture(Resources.eye[0]);
             actualRotationIcon = randRotation.Next(0, 4); 
                 proxRotation[actualRotationIcon].getColor().setAlphaChannel(255); 
         }
@@ -806,13 +806,13 @@ namespace Rotorize.calmenex.rotorize.context {
                 if (b.elementPoint.getElementName().Equals("reversepad") && b.elementPoint.isVisible()) {
                     SoundsResources.effect.play("Fast swoosh reverb");
                     mySphere.animateString("reversed controls", trapRotate.goodVisual);
-                    mySphere.padTexture.loadTexture((Texture2D)Resources.reversePad);
+                    mySphere.padTexture.loadTexture(Resources.reversePad);
                     mySphere.reversePad = true;
                 }
                 if (b.elementPoint.getElementName().Equals("normalpad") && b.elementPoint.isVisible()) {
                     SoundsResources.effect.play("Fast swoosh reverb");
                     mySphere.animateString("normal controls", trapRotate.goodVisual);
-                    mySphere.padTexture.loadTexture((Texture2D)Resources.normalPad);
+                    mySphere.padTexture.loadTexture(Resources.normalPad);
                     mySphere.reversePad = false;
                 }
                 // Any pickup is used up once it is stepped on.
@@ -830,7 +830,7 @@ namespace Rotorize.calmenex.rotorize.context {
         /// </summary>
         public void onMoveFinish1(Sphere me) {  
             me.hasMoved = true;
-            me.eyes.loadTexture((Texture2D)Resources.eye[0]);
+            me.eyes.loadTexture(Resources.eye[0]);
 
             if (me.idxPosX == (dimension / 2) && me.idxPosY == (dimension / 2)) {
                  
@@ -863,7 +863,7 @@ namespace Rotorize.calmenex.rotorize.context {
                 matrixInRotation = true; 
                 this.smoke.restart();
                 for (int i = 0; i < selectedPlayerInGame; ++i)
-                    sphere[i].eyes.loadTexture((Texture2D)Resources.eye[5]); 
+                    sphere[i].eyes.loadTexture(Resources.eye[5]); 
             }
         }
         /// <summary>
@@ -902,7 +902,7 @@ namespace Rotorize.calmenex.rotorize.context {
         }
         public void onMoveFinish2(Sphere me) {
             me.hasMoved = true;
-            me.eyes.loadTexture((Texture2D)Resources.eye[0]);
+            me.eyes.loadTexture(Resources.eye[0]);
 
             if (me.idxPosX == (dimension / 2) && me.idxPosY == (dimension / 2)) {
                 
@@ -921,7 +921,7 @@ namespace Rotorize.calmenex.rotorize.context {
         }
         public void onMoveFinish3(Sphere me) {
             me.hasMoved = true;
-            me.eyes.loadTexture((Texture2D)Resources.eye[0]);
+            me.eyes.loadTexture(Resources.eye[0]);
 
             if (me.idxPosX == (dimension / 2) && me.idxPosY == (dimension / 2)) {
                  
@@ -940,7 +940,7 @@ namespace Rotorize.calmenex.rotorize.context {
         }
         public void onMoveFinish4(Sphere me) {
             me.hasMoved = true;
-            me.eyes.loadTexture((Texture2D)Resources.eye[0]);
+            me.eyes.loadTexture(Resources.eye[0]);
 
             if (me.idxPosX == (dimension / 2) && me.idxPosY == (dimension / 2)) {
                  
@@ -976,7 +976,7 @@ namespace Rotorize.calmenex.rotorize.context {
                 }                
                 else if (gameInput.GamePads[PadResources.controllerPadIdx].JustPressed(Buttons.Back)) {
                     for (int i = 0; i < selectedPlayer; ++i) {
-                        GamePad.SetVibration((PlayerIndex)sphere[i].myPlayer.PlayerIndex, 0, 0);
+                        GamePad.SetVibration(sphere[i].myPlayer.PlayerIndex, 0, 0);
                     }
                     if (trapRotate.goodVisual)
                         pausePanel.getBoundingBox().setRotation(0);
@@ -1009,13 +1009,13 @@ namespace Rotorize.calmenex.rotorize.context {
                             gameInput.GamePads[(PlayerIndex)p].JustPressedLeftDPadRight(ButtonState.Pressed))) {
                             if (!sphere[i].reversePad) {
                                 if (sphere[i].shiftX(1, dimension, matrix, arrayBlock)) {
-                                    sphere[i].eyes.loadTexture((Texture2D)Resources.eye[4]);
+                                    sphere[i].eyes.loadTexture(Resources.eye[4]);
                                     sphere[i].moveTo(getBlock(sphere[i].idxPosX, sphere[i].idxPosY));
                                     sphere[i].countdownActive = false;
                                 }
                             } else {
                                 if (sphere[i].shiftX(-1, dimension, matrix, arrayBlock)) {
-                                    sphere[i].eyes.loadTexture((Texture2D)Resources.eye[3]);
+                                    sphere[i].eyes.loadTexture(Resources.eye[3]);
                                     sphere[i].moveTo(getBlock(sphere[i].idxPosX, sphere[i].idxPosY));
                                     sphere[i].countdownActive = false;
                                 }
@@ -1027,13 +1027,13 @@ namespace Rotorize.calmenex.rotorize.context {
                             gameInput.GamePads[(PlayerIndex)p].JustPressedLeftDPadLeft(ButtonState.Pressed))) {
                             if (!sphere[i].reversePad) {
                                 if (sphere[i].shiftX(-1, dimension, matrix, arrayBlock)) {
-                                    sphere[i].eyes.loadTexture((Texture2D)Resources.eye[4]);
+                                    sphere[i].eyes.loadTexture(Resources.eye[4]);
                                     sphere[i].moveTo(getBlock(sphere[i].idxPosX, sphere[i].idxPosY));
                                     sphere[i].countdownActive = false;
                                 }
                             } else {
                                 if (sphere[i].shiftX(1, dimension, matrix, arrayBlock)) {
-                                    sphere[i].eyes.loadTexture((Texture2D)Resources.eye[3]);
+                                    sphere[i].eyes.loadTexture(Resources.eye[3]);
                                     sphere[i].moveTo(getBlock(sphere[i].idxPosX, sphere[i].idxPosY));
                                     sphere[i].countdownActive = false;
                                 }
@@ -1045,13 +1045,13 @@ namespace Rotorize.calmenex.rotorize.context {
                             gameInput.GamePads[(PlayerIndex)p].JustPressedLeftDPadUp(ButtonState.Pressed))) {
                             if (!sphere[i].reversePad) {
                                 if (sphere[i].shiftY(-1, dimension, matrix, arrayBlock)) {
-                                    sphere[i].eyes.loadTexture((Texture2D)Resources.eye[2]);
+                                    sphere[i].eyes.loadTexture(Resources.eye[2]);
                                     sphere[i].moveTo(getBlock(sphere[i].idxPosX, sphere[i].idxPosY));
                                     sphere[i].countdownActive = false;
                                 }
                             } else {
                                 if (sphere[i].shiftY(1, dimension, matrix, arrayBlock)) {
-                                    sphere[i].eyes.loadTexture((Texture2D)Resources.eye[1]);
+                                    sphere[i].eyes.loadTexture(Resources.eye[1]);
                                     sphere[i].moveTo(getBlock(sphere[i].idxPosX, sphere[i].idxPosY));
                                     sphere[i].countdownActive = false;
                                 }
@@ -1066,13 +1066,13 @@ namespace Rotorize.calmenex.rotorize.context {
                             gameInput.GamePads[(PlayerIndex)p].JustPressedLeftDPadDown(ButtonState.Pressed))) {
                             if (!sphere[i].reversePad) {
                                 if (sphere[i].shiftY(1, dimension, matrix, arrayBlock)) {
-                                    sphere[i].eyes.loadTexture((Texture2D)Resources.eye[1]);
+                                    sphere[i].eyes.loadTexture(Resources.eye[1]);
                                     sphere[i].moveTo(getBlock(sphere[i].idxPosX, sphere[i].idxPosY));
                                     sphere[i].countdownActive = false;
                                 }
                             } else {
                                 if (sphere[i].shiftY(-1, dimension, matrix, arrayBlock)) {
-                                    sphere[i].eyes.loadTexture((Texture2D)Resources.eye[2]);
+                                    sphere[i].eyes.loadTexture(Resources.eye[2]);
                                     sphere[i].moveTo(getBlock(sphere[i].idxPosX, sphere[i].idxPosY));
                                     sphere[i].countdownActive = false;
                                 }

@@ -67,13 +67,13 @@ namespace Rotorize.calmenex.rotorize.context.traps
                 
                 // Scale is sin(angle)+1: 1 at rest, 2 at a quarter turn, back to 1 at half a turn.
                 buffer.getBoundingBox().setScale((float)Math.Sin(angle)+1, (float)Math.Sin(angle)+1);
-                buffer.getBoundingBox().setRotation((float)rot + (float)angle);
+                buffer.getBoundingBox().setRotation(rot + (float)angle);
 
                 // spheres must hold at least numPlayersInGame entries.
                 for (int i = 0; i < PadResources.numPlayersInGame; i++)
-                    spheres[i].rotatePanel((float)rot + (float)angle);
+                    spheres[i].rotatePanel(rot + (float)angle);
 
-                strTime.getBoundingBox().setRotation((float)rot + (float)angle);
+                strTime.getBoundingBox().setRotation(rot + (float)angle);
                 
             }
         }
