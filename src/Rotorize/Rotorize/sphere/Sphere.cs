@@ -133,7 +133,7 @@ namespace ROTORIZE.Rotorize.sphere
              scale = 1.0f;
              // doFall and animateFalling shrink the sprite and its eyes. Their scale and alpha go
              // back to full here, and doFall's hidden position marker is shown again.
-             sphere.getBoundingBox().setScale(1.0f, 1.0f); ;
+             sphere.getBoundingBox().setScale(1.0f, 1.0f);
              eyes.getBoundingBox().setScale(1.0f, 1.0f);
              position.getColor().setAlphaChannel(255);
              gameOver = false;
@@ -352,7 +352,7 @@ namespace ROTORIZE.Rotorize.sphere
             {
                 alphaPositionPlate = 0;
                 // The plates may not be loaded yet, hence the null checks.
-                for (int i = 0; i < 4; i++)
+                for (int i = 0; i < positionPlate.Length; i++)
                 {
                     if(positionPlate[i]!=null)
                     positionPlate[i].getColor().setAlphaChannel(alphaPositionPlate);
@@ -374,7 +374,7 @@ namespace ROTORIZE.Rotorize.sphere
             // the equality tests are always hit.
             if (alphaPositionPlate == 254 || alphaPositionPlate==0) alphaPositionPlateOffset = -alphaPositionPlateOffset;
 
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < positionPlate.Length; i++)
                 if(positionPlate[i]!=null)
                     positionPlate[i].getColor().setAlphaChannel(alphaPositionPlate);
             alphaPositionPlate += alphaPositionPlateOffset;
@@ -679,7 +679,7 @@ namespace ROTORIZE.Rotorize.sphere
             sphereTexture.Dispose();
             panel.Dispose();
             position.Dispose();
-            playerPoints.Dispose(); ;
+            playerPoints.Dispose();
             timeToMove.Dispose();
             point.Dispose();
             for (int i = 0; i < positionPlate.Length; i++)

@@ -36,7 +36,6 @@ namespace calmenex.rotorize.context
 
         //Timer
         private VFpsTimer timerChoice;
-        private Random random = new Random();
         /// <summary>
         /// Pulse step per tick; its sign flips at the 0.8 and 1.2 bounds so the selected command
         /// grows and shrinks between them.
@@ -173,7 +172,7 @@ namespace calmenex.rotorize.context
             if (effectOn)
                 commands[0].setStringValue("Effects ON");
             else
-                commands[0].setStringValue("Effects OFF"); ;
+                commands[0].setStringValue("Effects OFF");
 
             for (int i = 0; i < commands.Length; i++)
             {
@@ -226,10 +225,6 @@ namespace calmenex.rotorize.context
 
             this.timerChoice.update(gameTime);
 
-            // These random values are never read afterwards.
-            int colorBackground = this.random.Next(1, 25);
-            int colorRandomX = this.random.Next(-10, 10);
-            int colorRandomY = this.random.Next(1, 5);
 
             //Efect Drugs!
             sinus = background.getBoundingBox().getRotation();

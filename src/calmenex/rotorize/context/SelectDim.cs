@@ -33,7 +33,6 @@ namespace calmenex.rotorize.context
         EffectParameter scalarBlur;
         VFpsTimer timerChoice;
 
-        Random random = new Random();
 
         private float scaleOffset = 0.01f;
 
@@ -191,9 +190,6 @@ namespace calmenex.rotorize.context
             timerChoice.update(gameTime);
 
 
-            int xx = random.Next(1, 25);
-            int yy = random.Next(-10, 10);
-            int opacity = random.Next(1, 5);
 
             //Get rot from background
             float currentRot = background.getBoundingBox().getRotation();
@@ -232,7 +228,6 @@ namespace calmenex.rotorize.context
             if (gameInput.GamePads[PadResources.controllerPadIdx].JustPressed(Buttons.A))
             {
                 //Get player selection screen
-                SelectPlayerContext selectPlayerContext = (SelectPlayerContext)_screenParent.getScreenContext("SelectPlayerContext");
 
                 //Set the dimension.
                 if (selectedChoice == 0) MatrixData.matrixDimension = 5;

@@ -22,7 +22,6 @@ namespace calmenex.rotorize.context
         private VStringElement[] gamersString = new VStringElement[4];
         
         private VStringElement[] commands = new VStringElement[3];
-        private Random random = new Random();
         private string nameNextContext = null;
 
         private VStringElement start = null;
@@ -94,7 +93,7 @@ namespace calmenex.rotorize.context
             if (!(PadResources.playerPadsIndexes[indexGamer] < 0))
                 PadResources.numPlayersInGame--;
             PadResources.playerPadsIndexes[indexGamer] = -1;
-            gamersString[indexGamer].setStringValue(""); ;
+            gamersString[indexGamer].setStringValue("");
             pressA[indexGamer].loadTexture(PadResources.pressAImg);
             pressA[indexGamer].getBoundingBox().setPosition(200 + ((indexGamer * 235) + (indexGamer * 2)), 383);
         }
@@ -143,7 +142,7 @@ namespace calmenex.rotorize.context
                         if(!(PadResources.playerPadsIndexes[i] < 0))
                             PadResources.numPlayersInGame--;
                         PadResources.playerPadsIndexes[i] = -1;
-                        gamersString[i].setStringValue(""); ;
+                        gamersString[i].setStringValue("");
                         pressA[i].loadTexture(PadResources.pressAImg);
                         pressA[i].getBoundingBox().setPosition(200 + ((i * 235) + (i * 2)), 383);
                     }

@@ -127,7 +127,7 @@ namespace Rotorize.calmenex.rotorize.context {
         private void preparePads() {
             padIndexesGamer = new int[PadResources.numPlayersInGame];
             int c = 0; 
-            for (int i = 0; i < 4; ++i) {
+            for (int i = 0; i < PadResources.playerPadsIndexes.Length; ++i) {
                 if (PadResources.playerPadsIndexes[i] >= 0) {
                     padIndexesGamer[c] = PadResources.playerPadsIndexes[i];
                     c++; 
@@ -403,7 +403,7 @@ namespace Rotorize.calmenex.rotorize.context {
             display2.getBoundingBox().setPosition(250, 349);
 
             #region rotation icon
-            for (int i = 0; i < 4; ++i) {
+            for (int i = 0; i < proxRotation.Length; ++i) {
                 string paths="";  
                 switch (i){
                     case 0:

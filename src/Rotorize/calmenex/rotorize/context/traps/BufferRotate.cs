@@ -63,7 +63,7 @@ namespace Rotorize.calmenex.rotorize.context.traps
             else
             {
                 // Each tick adds π/120, so a half turn takes about 120 ticks.
-                angle += 0.02617993950843811;
+                angle += MathHelper.Pi / 120;
                 
                 // Scale is sin(angle)+1: 1 at rest, 2 at a quarter turn, back to 1 at half a turn.
                 buffer.getBoundingBox().setScale((float)Math.Sin(angle)+1, (float)Math.Sin(angle)+1);
