@@ -157,16 +157,16 @@ namespace ROTORIZE.Rotorize.sphere
         
         public VTexturedSprite createSprite(String name)
         {
-            VTexturedSprite snake = new VTexturedSprite(context, name);
-            snake.loadTexture(name);
-            return snake;
+            VTexturedSprite sprite = new VTexturedSprite(context, name);
+            sprite.loadTexture(name);
+            return sprite;
         }
 
-        public VTexturedSprite createSprite(Texture2D name)
+        public VTexturedSprite createSprite(Texture2D texture)
         {
-            VTexturedSprite snake = new VTexturedSprite(context, "name");
-            snake.loadTexture(name);
-            return snake;
+            VTexturedSprite sprite = new VTexturedSprite(context, "name");
+            sprite.loadTexture(texture);
+            return sprite;
         }
 
 
@@ -691,13 +691,13 @@ namespace ROTORIZE.Rotorize.sphere
         /// <summary>
         /// Only the panel contents turn. The panel background keeps its orientation.
         /// </summary>
-        internal void rotatePanel(float p)
+        internal void rotatePanel(float angle)
         {
-            playerTexture.getBoundingBox().setRotation(p);
-            timeToMove.getBoundingBox().setRotation(p);
-            playerPoints.getBoundingBox().setRotation(p);
-            sphereTexture.getBoundingBox().setRotation(p);
-            padTexture.getBoundingBox().setRotation(p);
+            playerTexture.getBoundingBox().setRotation(angle);
+            timeToMove.getBoundingBox().setRotation(angle);
+            playerPoints.getBoundingBox().setRotation(angle);
+            sphereTexture.getBoundingBox().setRotation(angle);
+            padTexture.getBoundingBox().setRotation(angle);
         }
     }
 }

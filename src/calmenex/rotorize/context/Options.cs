@@ -214,22 +214,22 @@ namespace calmenex.rotorize.context
         /// <param name="gameTime">time elapsed</param>
         public override void onUpdate(GameTime gameTime)
         {
-            float sinus;
+            float rotation;
 
-            sinus = background.getBoundingBox().getRotation();
+            rotation = background.getBoundingBox().getRotation();
             // Adds 0.001 radians per update; the gear reuses the same angle, so the two stay in
             // step.
-            sinus += 0.001f;
-            background.getBoundingBox().setRotation(sinus);
-            gear.getBoundingBox().setRotation(sinus);
+            rotation += 0.001f;
+            background.getBoundingBox().setRotation(rotation);
+            gear.getBoundingBox().setRotation(rotation);
 
             this.timerChoice.update(gameTime);
 
 
             //Efect Drugs!
-            sinus = background.getBoundingBox().getRotation();
+            rotation = background.getBoundingBox().getRotation();
             // The shader input swings within ±0.02, following the sine of the background angle.
-            this.scalarBlur.SetValue((float)Math.Sin(sinus) *0.02f);
+            this.scalarBlur.SetValue((float)Math.Sin(rotation) *0.02f);
 
             this.getGPUBuffer().getBackTexture().getBoundingBox().setOriginToCenter();
             this.getGPUBuffer().getBackTexture().getBoundingBox().setPosition(640, 360);

@@ -101,9 +101,9 @@ namespace calmenex.rotorize.context
         {
             // The bounding box rotation is reused as a slowly growing angle, turning the
             // background by 0.001 radians per frame.
-            float alpha = background.getBoundingBox().getRotation();
-            alpha += 0.001f;
-            background.getBoundingBox().setRotation(alpha);
+            float rotation = background.getBoundingBox().getRotation();
+            rotation += 0.001f;
+            background.getBoundingBox().setRotation(rotation);
             base.onUpdate(gameTime);
         }
         /// <summary>

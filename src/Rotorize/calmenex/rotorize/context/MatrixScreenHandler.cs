@@ -257,9 +257,9 @@ namespace Rotorize.calmenex.rotorize.context {
             s.loadTexture(name);
             return s;
         }
-        public VTexturedSprite createSprite(Texture2D name) {
+        public VTexturedSprite createSprite(Texture2D texture) {
             VTexturedSprite s = new VTexturedSprite(this, "name");
-            s.loadTexture(name);
+            s.loadTexture(texture);
             return s;
         }
 
@@ -312,14 +312,14 @@ namespace Rotorize.calmenex.rotorize.context {
         /// centerX is 25 + 50*2 = 125, so the first column starts 125 pixels left of centre.
         /// </summary>
         public void createGameMatrix(int X, int Y) {
-            int xxx = 0;
+            int cellSpacing = 0;
             float scala = 1f; 
             float spriteSize = (50 * scala);
             matrix = new int[X, Y];
             int m = (X / 2) + 1;
             int m2 = (Y / 2) + 1;
-            float centerX = spriteSize / 2 + (xxx * (X - m)) + (spriteSize * (X - m));
-            float centerY = spriteSize / 2 + (xxx * (Y - m2)) + (spriteSize * (Y - m2));
+            float centerX = spriteSize / 2 + (cellSpacing * (X - m)) + (spriteSize * (X - m));
+            float centerY = spriteSize / 2 + (cellSpacing * (Y - m2)) + (spriteSize * (Y - m2));
             int startPosX = (int)(origin.X - centerX);
             int startPosY = (int)(origin.Y - centerY);
             for (int j = 0; j < Y; ++j) {
@@ -342,9 +342,9 @@ namespace Rotorize.calmenex.rotorize.context {
                         // position to the centre itself. Rotating the block about that origin then
                         // swings it around the grid centre.
                         setBlockPositionTo(blk, startPosX, startPosY, scala);
-                        startPosX += (int) spriteSize + xxx;  
+                        startPosX += (int) spriteSize + cellSpacing;  
                 }
-                startPosY += (int)spriteSize + xxx;
+                startPosY += (int)spriteSize + cellSpacing;
             }
         }
         private void activeSmoke() {
@@ -650,13 +650,13 @@ namespace Rotorize.calmenex.rotorize.context {
             }  
         }
         public void calculateCoordinate() {
-            int xxx = 0;
+            int cellSpacing = 0;
             float scala = 1;
             float spriteSize = (50 * scala);
             int m = (dimension / 2) + 1;
             int m2 = (dimension / 2) + 1;
-            float centerX = spriteSize / 2 + (xxx * (dimension - m)) + (spriteSize * (dimension - m));
-            float centerY = spriteSize / 2 + (xxx * (dimension - m2)) + (spriteSize * (dimension - m2));
+            float centerX = spriteSize / 2 + (cellSpacing * (dimension - m)) + (spriteSize * (dimension - m));
+            float centerY = spriteSize / 2 + (cellSpacing * (dimension - m2)) + (spriteSize * (dimension - m2));
             int startPosX = (int)(origin.X - centerX);
             int startPosY = (int)(origin.Y - centerY);
             for (int j = 0; j < (dimension); ++j) {
@@ -665,9 +665,9 @@ namespace Rotorize.calmenex.rotorize.context {
                     Block b = getBlock(i, j);
                     b.nativeX = startPosX;
                     b.nativeY = startPosY;
-                    startPosX += (int)spriteSize + xxx;
+                    startPosX += (int)spriteSize + cellSpacing;
                 }
-                startPosY += (int)spriteSize + xxx;
+                startPosY += (int)spriteSize + cellSpacing;
             }
 
 
@@ -871,7 +871,7 @@ namespace Rotorize.calmenex.rotorize.context {
         /// other. Icon 2 skips the turn but still resolves the tiles. Icon 3 picks a sense at
         /// random and rewrites the icon, because rotateMatrix reads only values 0 and 1.
         /// </summary>
-        public void dediceRotation() {
+        public void decideRotation() {
             for( int i = 0; i < selectedPlayer; ++i)
                 if(!sphere[i].gameOver) sphere[i].hasMoved = false;
             switch (actualRotationIcon) {
@@ -996,7 +996,7 @@ namespace Rotorize.calmenex.rotorize.context {
                         if (sphere[i].hasMoved || sphere[i].falling || sphere[i].gameOver || trapRotate.rotation)
                             continue;
 
-                        #region MOVE_SPEHRE
+                        #region MOVE_SPHERE
 
 
 
@@ -1169,7 +1169,7 @@ namespace Rotorize.calmenex.rotorize.context {
                         plR++;
                 }
                 if (plR == selectedPlayer) {
-                    dediceRotation();
+                    decideRotation();
                 }
             }
             for (int i = 0; i < selectedPlayer; ++i) {

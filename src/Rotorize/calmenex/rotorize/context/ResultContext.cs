@@ -47,8 +47,8 @@ namespace Rotorize.calmenex.rotorize.context
             background.getBoundingBox().setOriginToCenter();
             background.getBoundingBox().setPosition(640, 360);
             background.getBoundingBox().setScale(2.5f, 2.5f);
-            VTexturedSprite pannel = new VTexturedSprite(this, "background");
-            pannel.loadTexture("content/backgrounds/resultPanel");
+            VTexturedSprite panel = new VTexturedSprite(this, "background");
+            panel.loadTexture("content/backgrounds/resultPanel");
             activeTransitionOut();
             getTransitionOut().setUpdateEntry(updateTransition);
 

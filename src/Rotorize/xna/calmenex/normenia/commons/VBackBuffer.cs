@@ -17,8 +17,8 @@ namespace Rotorize.xna.calmenex.normenia.commons {
 		protected Texture2D _backTexture = null;
 		protected VTexturedSprite _textureSprite = null;
 
-		public VBackBuffer(VGameManager _gameManager) {
-			this._gameManager = _gameManager;
+		public VBackBuffer(VGameManager gameManager) {
+			this._gameManager = gameManager;
 			_textureSprite = new VTexturedSprite("backBuffer");
 		}
 

@@ -19,7 +19,7 @@ namespace normeNia.xna.calmenex.normenia.Commons
         protected Vector2 _scale = NormeNiaConstants.V2_ONE;
         protected Vector2 _origin = NormeNiaConstants.V2_ZERO;
         protected float _rotation = NormeNiaConstants.FLOAT_ZERO;
-        protected Rectangle _clipRectange = Rectangle.Empty;
+        protected Rectangle _clipRectangle = Rectangle.Empty;
 
         //Constructor 
         public VBoundingBox()
@@ -46,8 +46,8 @@ namespace normeNia.xna.calmenex.normenia.Commons
             _rotation = rotation;
         }
 
-        public void setClipRectangle(Rectangle clip) { _clipRectange = clip; }
-        public Rectangle getClipRectangle() { return _clipRectange; }
+        public void setClipRectangle(Rectangle clip) { _clipRectangle = clip; }
+        public Rectangle getClipRectangle() { return _clipRectangle; }
 
         public virtual void setPosition(Vector2 position) { _position = position; }
         public virtual void setPosition(float X, float Y) { _position.X = X; _position.Y = Y; }

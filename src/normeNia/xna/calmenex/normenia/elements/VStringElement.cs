@@ -23,7 +23,7 @@ namespace normeNia.xna.calmenex.normenia.elements
 			
 		}
 
-		public void setAlignement(int alignCode)
+		public void setAlignment(int alignCode)
 		{
 			_valueAligned = alignCode;
 		}

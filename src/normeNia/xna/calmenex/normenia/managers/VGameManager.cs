@@ -53,7 +53,7 @@ namespace normeNia.xna.calmenex.normenia.managers {
 		}
 		#endregion
 
-		#region Monogame_Methods
+		#region Xna_Methods
 		protected override void Initialize() {
 			base.Initialize();
 		}
@@ -86,9 +86,9 @@ namespace normeNia.xna.calmenex.normenia.managers {
 		/// CloneRenderTarget reads these preferred sizes, so targets made before a resize keep the
 		/// old size.
 		/// </summary>
-		public void setGameScreenDimension(int _width, int _height) {
-			_graphicsDeviceManager.PreferredBackBufferWidth = _width;
-			_graphicsDeviceManager.PreferredBackBufferHeight = _height;
+		public void setGameScreenDimension(int width, int height) {
+			_graphicsDeviceManager.PreferredBackBufferWidth = width;
+			_graphicsDeviceManager.PreferredBackBufferHeight = height;
 			_graphicsDeviceManager.ApplyChanges();
 		}
 		public void setEmptyColor(Color color) {
@@ -114,7 +114,7 @@ namespace normeNia.xna.calmenex.normenia.managers {
 			_gameScreen.Draw(gameTime);
 			base.Draw(gameTime);
 		}
-		#endregion //Monogame_Methods
+		#endregion //Xna_Methods
 
 		#region DEBUGG SPACE
 		/// <summary>

@@ -54,7 +54,7 @@ namespace normeNia.xna.calmenex.normenia.managers
             return _gameManager;
         }
 
-        public void freeResorces()
+        public void freeResources()
         {
             _spriteContextList.Clear();
         }

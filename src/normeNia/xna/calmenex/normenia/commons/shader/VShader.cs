@@ -22,10 +22,10 @@ namespace normeNia.xna.calmenex.normenia.commons.shader
         protected VGameScreen _gameScreen = null;
         protected Texture2D _nativeShaderTexture = null;
 
-        public VShader(VGameScreen _gameScreen)
+        public VShader(VGameScreen gameScreen)
 		{
-            this._gameManager = _gameScreen.getGameManager();
-            this._gameScreen = _gameScreen;
+            this._gameManager = gameScreen.getGameManager();
+            this._gameScreen = gameScreen;
 			
 		}
 

@@ -81,7 +81,7 @@ namespace normeNia.xna.calmenex.normenia.elements.framestrip
 			return this._texture;
 		}
 		
-		public Rectangle getRectangeBound()
+		public Rectangle getRectangleBound()
 		{
 			return this._currentFrame;
 		}
