@@ -33,7 +33,6 @@ namespace calmenex.rotorize.context
         EffectParameter scalarBlur;
         VFpsTimer timerChoice;
 
-
         private float scaleOffset = 0.01f;
 
         private int selectedChoice = 0;
@@ -199,8 +198,6 @@ namespace calmenex.rotorize.context
 
             //Update timers
             timerChoice.update(gameTime);
-
-
 
             //Get rot from background
             float currentRot = background.getBoundingBox().getRotation();

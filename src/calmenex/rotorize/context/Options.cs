@@ -225,7 +225,6 @@ namespace calmenex.rotorize.context
 
             this.timerChoice.update(gameTime);
 
-
             //Efect Drugs!
             rotation = background.getBoundingBox().getRotation();
             // The shader input swings within ±0.02, following the sine of the background angle.

@@ -33,7 +33,6 @@ namespace calmenex.rotorize.context
         EffectParameter scalarBlur;
         VFpsTimer timerChoice;
 
-
         private float scaleOffset = 0.01f;
 
         private int selectedChoice = 0;
@@ -189,8 +188,6 @@ namespace calmenex.rotorize.context
             //Update timers
             timerChoice.update(gameTime);
 
-
-
             //Get rot from background
             float currentRot = background.getBoundingBox().getRotation();
             //Make parameter rotation
@@ -227,8 +224,6 @@ namespace calmenex.rotorize.context
             // anything else gives 9.
             if (gameInput.GamePads[PadResources.controllerPadIdx].JustPressed(Buttons.A))
             {
-                //Get player selection screen
-
                 //Set the dimension.
                 if (selectedChoice == 0) MatrixData.matrixDimension = 5;
                 else if (selectedChoice == 1) MatrixData.matrixDimension = 7;

@@ -10,7 +10,6 @@ namespace calmenex.rotorize.handler
     /// </summary>
     internal class GameHandler : VGameContextHandler
     {
-
         public void onGameStart(VGameScreen screen)
         {
             // This name must match the one given to the Calmenex context in onEngineInitialized.
